@@ -1,16 +1,15 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using log4net;
 using log4net.Config;
 using Welvania.Utilities.log4net;
 
-var repository = LogManager.GetRepository(Assembly.GetEntryAssembly()!);
+var repository = LogManager.GetRepository(typeof(Program).Assembly);
 XmlConfigurator.Configure(repository, new FileInfo(Path.Combine(AppContext.BaseDirectory, "log4net.config")));
 
-ILog orders = LogManager.GetLogger(typeof(Program).Assembly, "Shop.Orders.Checkout");
-ILog catalog = LogManager.GetLogger(typeof(Program).Assembly, "Shop.Catalog");
+ILog orders = LogManager.GetLogger(repository.Name, "Shop.Orders.Checkout");
+ILog catalog = LogManager.GetLogger(repository.Name, "Shop.Catalog");
 
 orders.Info("Order 1001 received");
 orders.Warn("Order 1001 paid late");
